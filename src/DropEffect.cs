@@ -37,7 +37,7 @@ public class DropEffect : MonoBehaviour
             }
 			transform.localPosition = Vector3.Lerp(_sourcePos, offset * middlePeakAmount, (_currentTime - (firstHit * timeToDrop)) / ((middlePeak - firstHit) * timeToDrop));
 		}
-		else if(_currentTime >= (firstHit + middlePeak) * timeToDrop && _currentTime < timeToDrop)
+		else if(_currentTime >= middlePeak * timeToDrop && _currentTime < timeToDrop)
 		{
             transform.localPosition = Vector3.Lerp(offset * middlePeakAmount, _sourcePos, (_currentTime - (middlePeak * timeToDrop))/((1-middlePeak) * timeToDrop));
 		}

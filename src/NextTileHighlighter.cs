@@ -51,7 +51,7 @@ public class NextTileHighlighter : MonoBehaviour {
 			_system = GetComponent<ParticleSystem>();
 		}
 		
-		if (!manager.HasTile(last.tile, last.direction)) {
+		if (manager.HasTile(last.tile, last.direction)) {
 			// The colour is only assigned when it differs, so it is not reset every frame.
 			if (_system.startColor != blockedColor) {
 				_system.startColor = blockedColor;
