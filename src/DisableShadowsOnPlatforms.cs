@@ -4,6 +4,11 @@ public class DisableShadowsOnPlatforms : MonoBehaviour {
 	public FeatureEnabled[] shadowsEnabled;
 	
 	void Start() {
+		foreach (FeatureEnabled f in shadowsEnabled) {
+			if (f.device == iPhone.generation && !f.isEnabled) {
+				QualitySettings.shadowDistance = 0;
+			}
+		}
 	}
 }
 
