@@ -263,6 +263,7 @@ public static class Level {
 		Text loopPoints = UI("LoopPoints", loopSection).AddComponent<Text>();
 		GameObject newBigLoop = UI("NewBigLoop", loopSection);
 		GameObject socialSection = UI("Social", gameOver);
+		socialSection.SetActive(false);
 		Button(UI("Leaderboards", socialSection), delegate { SocialManager.instance.ShowLeaderboards(); });
 		Button(UI("Achievements", socialSection), delegate { SocialManager.instance.ShowAchievements(); });
 		GameObject signIn = UI("SignIn", gameOver);

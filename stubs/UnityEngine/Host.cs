@@ -28,6 +28,7 @@ namespace UnityEngine {
 		static readonly List<Object> _toDestroy = new List<Object>();
 		static readonly Dictionary<int, Action> _levels = new Dictionary<int, Action>();
 		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		static readonly List<Action> _answers = new List<Action>();
 		static int _pendingLevel = -1;
 		static int _hold;
 		static int _frame;
@@ -68,13 +69,17 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// One frame: Start where due, Update, coroutines, then pending Destroy and LoadLevel.
+		/// One frame: answers of services, Start where due, Update, coroutines, then pending Destroy
+		/// and LoadLevel.
 		/// </summary>
 		public static void Step() {
 			_frame++;
 			Time.deltaTime = frameTime;
 			_time += frameTime;
 			Time.timeSinceLevelLoad += frameTime;
+
+			foreach (Action answer in _answers.ToArray()) answer();
+			_answers.Clear();
 
 			bool started = true;
 			while (started) {
@@ -138,6 +143,7 @@ namespace UnityEngine {
 			_components.Clear();
 			_coroutines.Clear();
 			_toDestroy.Clear();
+			_answers.Clear();
 			_levels.Clear();
 			_pendingLevel = -1;
 			_hold = 0;
@@ -153,6 +159,13 @@ namespace UnityEngine {
 			Application.loadedLevel = 0;
 			iPhone.generation = iPhoneGeneration.Unknown;
 			QualitySettings.shadowDistance = 150;
+		}
+
+		/// <summary>
+		/// A service answers at the start of the next frame, not within the call that asked.
+		/// </summary>
+		internal static void AnswerLater(Action answer) {
+			_answers.Add(answer);
 		}
 
 		internal static void RequestLevel(int index) {

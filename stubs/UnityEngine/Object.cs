@@ -42,10 +42,16 @@ namespace UnityEngine {
 		}
 
 		public static T FindObjectOfType<T>() where T : Object {
+			T[] found = FindObjectsOfType<T>();
+			return found.Length > 0 ? found[0] : null;
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			List<T> found = new List<T>();
 			foreach (Component c in Host.Components()) {
-				if (c is T && c.gameObject.activeInHierarchy) return (T)(Object)c;
+				if (c is T && c.gameObject.activeInHierarchy) found.Add((T)(Object)c);
 			}
-			return null;
+			return found.ToArray();
 		}
 
 		// A destroyed object equals null, as in the engine.

@@ -102,7 +102,8 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// A local player that signs in when asked, unless refuseSignIn is set.
+	/// A local player that signs in when asked, unless refuseSignIn is set; the answer comes on the
+	/// next frame.
 	/// </summary>
 	public class LocalUser {
 		bool _authenticated;
@@ -110,8 +111,11 @@ namespace UnityEngine {
 		public bool authenticated { get { return _authenticated; } }
 
 		public void Authenticate(Action<bool> callback) {
-			_authenticated = !Social.refuseSignIn;
-			callback(_authenticated);
+			bool refused = Social.refuseSignIn;
+			Host.AnswerLater(delegate {
+				_authenticated = !refused;
+				callback(_authenticated);
+			});
 		}
 	}
 
