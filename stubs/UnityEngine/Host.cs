@@ -12,14 +12,13 @@ namespace UnityEngine {
 		/// <summary>
 		/// Seconds of game time in each frame.
 		/// </summary>
-		public static float frameTime = 1f / 60f;
+		public const float frameTime = 1f / 60f;
 
 		/// <summary>
-		/// Input for the next frame: keys down clear after it; a touch that began or moved is then
+		/// Input for the next frame: keys down are held for it alone; a touch that began or moved is then
 		/// held still, and one that ended is lifted.
 		/// </summary>
 		public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		public static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		public static readonly List<Touch> touches = new List<Touch>();
 
 		static readonly List<GameObject> _objects = new List<GameObject>();
@@ -32,7 +31,7 @@ namespace UnityEngine {
 		static int _pendingLevel = -1;
 		static int _hold;
 		static int _frame;
-		internal static float _time;
+		static float _time;
 
 		public static void RegisterLevel(int index, Action builder) {
 			_levels[index] = builder;
@@ -152,7 +151,6 @@ namespace UnityEngine {
 			Time.deltaTime = 0;
 			Time.timeSinceLevelLoad = 0;
 			keysDown.Clear();
-			keysHeld.Clear();
 			touches.Clear();
 			PlayerPrefs._values.Clear();
 			Social.Reset();

@@ -33,7 +33,7 @@ namespace UnityEngine {
 	/// </summary>
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) { return Host.keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Host.keysDown.Contains(key) || Host.keysHeld.Contains(key); }
+		public static bool GetKey(KeyCode key) { return Host.keysDown.Contains(key); }
 		public static int touchCount { get { return Host.touches.Count; } }
 		public static Touch[] touches { get { return Host.touches.ToArray(); } }
 		public static Touch GetTouch(int index) { return Host.touches[index]; }
