@@ -93,7 +93,7 @@ public static class Program {
 		int trainX = Mathf.RoundToInt(mover.transform.position.x);
 		int trainZ = Mathf.RoundToInt(mover.transform.position.z);
 		Console.WriteLine("map around the train at " + trainX + ", " + trainZ + " (T train, -|JLr7+ track, S station, # obstacle):");
-		for (int z = trainZ + 5; z >= trainZ - 5; z--) {
+		for (int z = trainZ + 6; z >= trainZ - 6; z--) {
 			StringBuilder row = new StringBuilder();
 			for (int x = trainX - 10; x <= trainX + 10; x++) {
 				if (x == trainX && z == trainZ) {

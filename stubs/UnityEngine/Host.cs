@@ -315,7 +315,7 @@ namespace UnityEngine {
 		/// Copies the original's game object with its children into the scene, as Instantiate does.
 		/// </summary>
 		internal static Object Clone(Object original) {
-			GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
+			GameObject source = Object.GameObjectOf(original);
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			_hold++;
 			GameObject copy = CloneTree(source, map);

@@ -23,7 +23,7 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Object copy = Host.Clone(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
+			Transform t = GameObjectOf(copy).transform;
 			t.position = position;
 			t.rotation = rotation;
 			return copy;
@@ -37,8 +37,7 @@ namespace UnityEngine {
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target is GameObject ? (GameObject)target : ((Component)target).gameObject;
-			go._keep = true;
+			GameObjectOf(target)._keep = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object {
@@ -52,6 +51,13 @@ namespace UnityEngine {
 				if (c is T && c.gameObject.activeInHierarchy) found.Add((T)(Object)c);
 			}
 			return found.ToArray();
+		}
+
+		/// <summary>
+		/// The object itself, or the one a component is on.
+		/// </summary>
+		internal static GameObject GameObjectOf(Object obj) {
+			return obj is GameObject ? (GameObject)obj : ((Component)obj).gameObject;
 		}
 
 		// A destroyed object equals null, as in the engine.
