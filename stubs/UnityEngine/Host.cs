@@ -212,8 +212,7 @@ namespace UnityEngine {
 
 		internal static void ActiveChanged(GameObject go, bool active) {
 			if (_hold > 0) return;
-			List<Component> affected = new List<Component>();
-			Gather(go, affected);
+			List<Component> affected = new List<Component>(go.GetComponentsInChildren<Component>());
 			if (active) {
 				Wake(affected);
 				return;
@@ -223,13 +222,6 @@ namespace UnityEngine {
 				if (b == null || b._destroyed) continue;
 				if (b.enabled && b._awoken) Send(b, "OnDisable");
 				StopCoroutines(b);
-			}
-		}
-
-		static void Gather(GameObject go, List<Component> found) {
-			found.AddRange(go._components);
-			foreach (Transform child in go.transform._children) {
-				if (child.gameObject.activeSelf) Gather(child.gameObject, found);
 			}
 		}
 
@@ -326,11 +318,7 @@ namespace UnityEngine {
 			copy.transform.localPosition = source.transform.position;
 			copy.transform.localRotation = source.transform.rotation;
 			_hold--;
-			if (_hold == 0) {
-				List<Component> made = new List<Component>();
-				Gather(copy, made);
-				Wake(made);
-			}
+			if (_hold == 0) Wake(new List<Component>(copy.GetComponentsInChildren<Component>()));
 			return map[original];
 		}
 
