@@ -26,7 +26,7 @@ namespace UnityEngine {
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<Object> _toDestroy = new List<Object>();
 		static readonly Dictionary<int, Action> _levels = new Dictionary<int, Action>();
-		static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 		static readonly List<Action> _answers = new List<Action>();
 		static int _pendingLevel = -1;
 		static int _hold;
@@ -240,7 +240,7 @@ namespace UnityEngine {
 		/// </summary>
 		internal static void Send(MonoBehaviour b, string message) {
 			Type type = b.GetType();
-			string key = type.FullName + "." + message;
+			(Type, string) key = (type, message);
 			MethodInfo method;
 			if (!_methods.TryGetValue(key, out method)) {
 				for (Type t = type; method == null && t != typeof(MonoBehaviour); t = t.BaseType) {
