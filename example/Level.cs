@@ -143,6 +143,8 @@ public static class Level {
 		followSettings.paramoptions = new List<OSFParams> { loop };
 		followSettings.shiftTime = 1;
 		GameObject mainCamera = Child("Main Camera", rig);
+		mainCamera.transform.localPosition = Vector3.zero;
+		mainCamera.transform.localRotation = Quaternion.identity;
 		Camera camera = mainCamera.AddComponent<Camera>();
 		CameraShake shake = mainCamera.AddComponent<CameraShake>();
 		shake.maxDistance = .3f;
@@ -158,7 +160,7 @@ public static class Level {
 		scrollerObject.AddComponent<BoxCollider2D>().size = new Vector2(40f / 3, 10);
 		Scroller scroller = scrollerObject.AddComponent<Scroller>();
 		scroller.cameraToUse = uiCamera;
-		scroller.speed = 1;
+		scroller.speed = 60;
 		scroller.cameraMover = follow;
 		scroller.holdToReturn = 1;
 		scroller.timeToReturn = 2;

@@ -72,10 +72,17 @@ public class WorldTests : LevelTest {
 	}
 
 	[Fact]
-	public void LocatorHoldsAtTheEdgeAndATapPansThereAndBack() {
-		Travel();
+	public void LocatorShowsOnceItsTileLeavesTheViewAndATapPansThereAndBack() {
+		Play();
+		Lay(Enumerable.Repeat(WE, 12).ToArray());
 		OffscreenLocator start = Object.FindObjectsOfType<OffscreenLocator>().Single(l => l._tracking == At(0, 0).gameObject);
-		Assert.True(start.icon.enabled && start.arrow.enabled);
+		Camera camera = Named("Main Camera").GetComponent<Camera>();
+		for (int i = Mathf.RoundToInt(11 / Host.frameTime); i > 0; i--) {
+			Host.Step();
+			Vector3 view = camera.WorldToViewportPoint(At(0, 0).transform.position);
+			Assert.Equal(view.x < 0 || view.x > 1 || view.y < 0 || view.y > 1, start.icon.enabled && start.arrow.enabled);
+		}
+		Assert.True(start.icon.enabled);
 		Assert.Equal(-3.6f, start.transform.localPosition.x, 3);
 		Assert.InRange(start.transform.localPosition.y, -2.7f, 2.7f);
 		OrthoSmoothFollow follow = Named("Camera Rig").GetComponent<OrthoSmoothFollow>();
@@ -92,13 +99,15 @@ public class WorldTests : LevelTest {
 		Load();
 		Transform rig = Named("Camera Rig").transform;
 		OrthoSmoothFollow follow = rig.GetComponent<OrthoSmoothFollow>();
+		Transform camera = Named("Main Camera").transform;
+		Assert.Equal(rig.position, camera.position);
+		Assert.Equal(rig.eulerAngles, camera.eulerAngles);
 		Run(3);
 		Assert.True(Vector3.Distance(rig.position, train.transform.position + follow.offset * .5f) < .1f);
 		Level.Press("Play");
 		Run(1.5f);
 		Assert.True(Vector3.Distance(rig.position, train.transform.position + follow.offset) < 1);
 
-		Transform camera = Named("Main Camera").transform;
 		EffectsManager.Instance.DoCameraShake(1);
 		Host.Step();
 		Assert.NotEqual(Vector3.zero, camera.localPosition);
@@ -124,9 +133,9 @@ public class WorldTests : LevelTest {
 		Assert.False(follow.enabled);
 		SpriteRenderer hint = Named("ScrollHint").GetComponent<SpriteRenderer>();
 		Vector3 before = rig.position;
-		Host.touches[0] = new Touch { position = new Vector2(300, 300), phase = TouchPhase.Moved };
+		Host.touches[0] = new Touch { position = new Vector2(0, 300), phase = TouchPhase.Moved };
 		Host.Step();
-		Assert.NotEqual(before, rig.position);
+		Assert.InRange(Vector3.Distance(before, rig.position), 6, 7);
 		Run(.25f);
 		Assert.InRange(hint.color.a, .3f, .9f);
 		Host.touches[0] = new Touch { phase = TouchPhase.Ended };
