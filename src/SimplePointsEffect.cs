@@ -10,7 +10,7 @@ public class SimplePointsEffect : PointsEffect
 
 	private float _currentTime;
 
-	private void Start()
+	private void Awake()
 	{
 		text.text = string.Empty;
 	}

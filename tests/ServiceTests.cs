@@ -83,6 +83,7 @@ public class ServiceTests : LevelTest {
 		EffectsManager effects = EffectsManager.Instance;
 		for (int i = 1; i <= 4; i++) effects.DoPointGainEffect(Vector3.zero, i);
 		SimplePointsEffect[] popups = Object.FindObjectsOfType<SimplePointsEffect>();
+		Host.Step();
 		Assert.Equal(new[] { "1", "2", "3", "4" }, popups.Select(p => p.text.text));
 		Run(.5f);
 		Assert.InRange(popups[0].text.color.a, .4f, .6f);
