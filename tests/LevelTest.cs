@@ -39,7 +39,9 @@ public abstract class LevelTest {
 	}
 
 	protected static void Run(float seconds) {
-		for (int i = Mathf.RoundToInt(seconds / Host.frameTime); i > 0; i--) Host.Step();
+		for (int i = Mathf.RoundToInt(seconds / Host.frameTime); i > 0; i--) {
+			Host.Step();
+		}
 	}
 
 	protected static GameObject Named(string name) {

@@ -81,7 +81,9 @@ public class ServiceTests : LevelTest {
 	public void PointPopupsComeFromAGrowingPoolAndFade() {
 		Load();
 		EffectsManager effects = EffectsManager.Instance;
-		for (int i = 1; i <= 4; i++) effects.DoPointGainEffect(Vector3.zero, i);
+		for (int i = 1; i <= 4; i++) {
+			effects.DoPointGainEffect(Vector3.zero, i);
+		}
 		SimplePointsEffect[] popups = Object.FindObjectsOfType<SimplePointsEffect>();
 		Host.Step();
 		Assert.Equal(new[] { "1", "2", "3", "4" }, popups.Select(p => p.text.text));

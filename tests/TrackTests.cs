@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System;
 using Object = UnityEngine.Object;
 using System.Linq;
@@ -12,7 +11,9 @@ public class TrackTests : LevelTest {
 		Load();
 		Assert.Equal("HIGH SCORE: 0", Text("HighScore"));
 		Assert.Equal("BIGGEST LOOP: 0", Text("HighLoop"));
-		for (int x = 0; x < 3; x++) Assert.Equal("WE(Clone)", At(x, 0).name);
+		for (int x = 0; x < 3; x++) {
+			Assert.Equal("WE(Clone)", At(x, 0).name);
+		}
 		Assert.Same(At(1, 0), At(0, 0).NextTile(DIRECTION.EAST));
 		Assert.Same(At(0, 0), train.CurrentTile);
 		SpecialTile station = Object.FindObjectOfType<SpecialTile>();
@@ -85,7 +86,9 @@ public class TrackTests : LevelTest {
 	public void RerollRollsAllSelectorsOnceAndWiggles() {
 		Play();
 		RandomTileSelector[] selectors = { Selector(1), Selector(2), Selector(3) };
-		foreach (RandomTileSelector s in selectors) s.SelectSpecificTile(Tile4);
+		foreach (RandomTileSelector s in selectors) {
+			s.SelectSpecificTile(Tile4);
+		}
 		GameObject reroll = Named("Reroll");
 		Host.Tap(reroll);
 		Assert.Equal("00", Text("Count"));
@@ -96,7 +99,9 @@ public class TrackTests : LevelTest {
 		Run(.4f);
 		Assert.Equal(0, ((RectTransform)reroll.transform).anchoredPosition.x);
 
-		foreach (RandomTileSelector s in selectors) s.SelectSpecificTile(WE);
+		foreach (RandomTileSelector s in selectors) {
+			s.SelectSpecificTile(WE);
+		}
 		Host.Tap(reroll);
 		Assert.Equal("00", Text("Count"));
 		Assert.All(selectors, s => Assert.Equal("WE", Face(s, "New")));
@@ -257,7 +262,9 @@ public class TrackTests : LevelTest {
 		Assert.Same(At(2, 0), end.tile);
 		Assert.Equal(DIRECTION.EAST, end.direction);
 
-		foreach (DirectionalTile t in new[] { ne, wn, sw, se }) t.transform.position = new Vector3(tiles.TileX(t), 0, tiles.TileY(t));
+		foreach (DirectionalTile t in new[] { ne, wn, sw, se }) {
+			t.transform.position = new Vector3(tiles.TileX(t), 0, tiles.TileY(t));
+		}
 		train.SetInitialTile(ne, DIRECTION.EAST);
 		train.speed = 1;
 		foreach (DirectionalTile next in new[] { wn, sw, se, ne }) {
@@ -282,7 +289,9 @@ public class TrackTests : LevelTest {
 	public void NewTilesHalveTheWeightOfKindsAlreadyShown() {
 		Play();
 		SelectorManager selectors = Object.FindObjectOfType<SelectorManager>();
-		for (int n = 1; n <= 3; n++) Selector(n).SelectSpecificTile(WE);
+		for (int n = 1; n <= 3; n++) {
+			Selector(n).SelectSpecificTile(WE);
+		}
 		int shown = Enumerable.Range(0, 4000).Count(i => selectors.GetNewTile() == WE);
 		// Weight 1/8 of 5.625 in all: about 2%, against 15% unhalved.
 		Assert.InRange(shown, 40, 140);

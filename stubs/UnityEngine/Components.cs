@@ -46,12 +46,7 @@ namespace UnityEngine {
 	}
 
 	public class Animation : Behaviour {
-		bool _isPlaying;
-
-		public bool isPlaying { get { return _isPlaying; } }
-
 		public bool Play() {
-			_isPlaying = true;
 			return true;
 		}
 	}
@@ -101,7 +96,9 @@ namespace UnityEngine {
 				if (!_ownMaterials) {
 					_ownMaterials = true;
 					Material[] copies = new Material[sharedMaterials.Length];
-					for (int i = 0; i < copies.Length; i++) copies[i] = new Material(sharedMaterials[i]);
+					for (int i = 0; i < copies.Length; i++) {
+						copies[i] = new Material(sharedMaterials[i]);
+					}
 					sharedMaterials = copies;
 				}
 				return sharedMaterials;

@@ -43,7 +43,9 @@ namespace UnityEngine {
 		public static void LoadLevel(int index) {
 			foreach (GameObject g in _objects.ToArray()) {
 				Transform root = g.transform;
-				while (root._parent != null) root = root._parent;
+				while (root._parent != null) {
+					root = root._parent;
+				}
 				if (!root.gameObject._keep) DestroyNow(g);
 			}
 			Sweep();
@@ -62,8 +64,12 @@ namespace UnityEngine {
 		public static GameObject Prefab(GameObject go) {
 			go._inScene = false;
 			_objects.Remove(go);
-			foreach (Component c in go._components) _components.Remove(c);
-			foreach (Transform child in go.transform._children) Prefab(child.gameObject);
+			foreach (Component c in go._components) {
+				_components.Remove(c);
+			}
+			foreach (Transform child in go.transform._children) {
+				Prefab(child.gameObject);
+			}
 			return go;
 		}
 
@@ -77,7 +83,9 @@ namespace UnityEngine {
 			_time += frameTime;
 			Time.timeSinceLevelLoad += frameTime;
 
-			foreach (Action answer in _answers.ToArray()) answer();
+			foreach (Action answer in _answers.ToArray()) {
+				answer();
+			}
 			_answers.Clear();
 
 			bool started = true;
@@ -102,7 +110,9 @@ namespace UnityEngine {
 				if (_coroutines.Contains(co) && co._frame < _frame && _time + 1e-4f >= co._resumeAt) Resume(co);
 			}
 
-			foreach (Object o in _toDestroy.ToArray()) DestroyNow(o);
+			foreach (Object o in _toDestroy.ToArray()) {
+				DestroyNow(o);
+			}
 			_toDestroy.Clear();
 			Sweep();
 			if (_pendingLevel >= 0) {
@@ -137,7 +147,9 @@ namespace UnityEngine {
 		/// Destroys everything and resets time, input, PlayerPrefs, Social and the device settings.
 		/// </summary>
 		public static void Clear() {
-			foreach (GameObject g in _objects.ToArray()) DestroyNow(g);
+			foreach (GameObject g in _objects.ToArray()) {
+				DestroyNow(g);
+			}
 			_objects.Clear();
 			_components.Clear();
 			_coroutines.Clear();
@@ -293,8 +305,12 @@ namespace UnityEngine {
 
 		static void MarkDestroyed(GameObject go) {
 			go._destroyed = true;
-			foreach (Component c in go._components) c._destroyed = true;
-			foreach (Transform child in go.transform._children) MarkDestroyed(child.gameObject);
+			foreach (Component c in go._components) {
+				c._destroyed = true;
+			}
+			foreach (Transform child in go.transform._children) {
+				MarkDestroyed(child.gameObject);
+			}
 		}
 
 		static void Sweep() {
@@ -388,12 +404,16 @@ namespace UnityEngine {
 			if (t.IsArray) {
 				Array source = (Array)value;
 				Array copy = Array.CreateInstance(t.GetElementType(), source.Length);
-				for (int i = 0; i < source.Length; i++) copy.SetValue(CopyValue(source.GetValue(i), map), i);
+				for (int i = 0; i < source.Length; i++) {
+					copy.SetValue(CopyValue(source.GetValue(i), map), i);
+				}
 				return copy;
 			}
 			if (value is IList) {
 				IList copy = (IList)Activator.CreateInstance(t);
-				foreach (object item in (IList)value) copy.Add(CopyValue(item, map));
+				foreach (object item in (IList)value) {
+					copy.Add(CopyValue(item, map));
+				}
 				return copy;
 			}
 			object instance = RuntimeHelpers.GetUninitializedObject(t);

@@ -72,7 +72,6 @@ namespace UnityEngine {
 
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 	}
 
 	public sealed class GameObject : Object {
@@ -169,7 +168,6 @@ namespace UnityEngine {
 
 		public override string name {
 			get { return _gameObject.name; }
-			set { _gameObject.name = value; }
 		}
 
 		public T GetComponent<T>() {
@@ -252,7 +250,6 @@ namespace UnityEngine {
 
 		public Vector3 eulerAngles {
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 localEulerAngles {

@@ -86,8 +86,7 @@ namespace UnityEngine {
 		Unknown,
 		iPhone4,
 		iPhone4S,
-		iPhone5,
-		iPad2Gen
+		iPhone5
 	}
 
 	/// <summary>
@@ -144,12 +143,16 @@ namespace UnityEngine {
 
 		public static void ShowLeaderboardUI() {
 			Debug.Log("LEADERBOARDS");
-			foreach (KeyValuePair<string, long> s in scores) Debug.Log(s.Key + ": " + s.Value);
+			foreach (KeyValuePair<string, long> s in scores) {
+				Debug.Log(s.Key + ": " + s.Value);
+			}
 		}
 
 		public static void ShowAchievementsUI() {
 			Debug.Log("ACHIEVEMENTS");
-			foreach (KeyValuePair<string, double> a in achievements) Debug.Log(a.Key + ": " + a.Value + "%");
+			foreach (KeyValuePair<string, double> a in achievements) {
+				Debug.Log(a.Key + ": " + a.Value + "%");
+			}
 		}
 
 		internal static void Reset() {
