@@ -111,6 +111,7 @@ public class ServiceTests : LevelTest {
 		List<UIVertex> vertices = new[] { 0f, 10f, 5f }.Select(y => new UIVertex { position = new Vector3(0, y, 0) }).ToList();
 		gradient.ModifyVertices(vertices);
 		Assert.Equal(new byte[] { 0, 255, 127 }, vertices.Select(v => v.color.r));
+		gradient.ModifyVertices(new List<UIVertex>());
 
 		RectTransform play = (RectTransform)Named("Play").transform;
 		Run(.9f);
