@@ -18,6 +18,7 @@ public class RectTransformMover : MonoBehaviour {
 	void Start () {
 		_restTime = initialRestTime;
 		_myRT = GetComponent<RectTransform>();
+		_initialPos = _myRT.anchoredPosition;
 	}
 	
 	void OnEnable() {

@@ -119,6 +119,13 @@ public class ServiceTests : LevelTest {
 		Run(.35f);
 		Assert.True(play.anchoredPosition.y > 5);
 
+		RectTransform resting = new GameObject("Resting", typeof(RectTransform)).GetComponent<RectTransform>();
+		resting.anchoredPosition = new Vector2(5, 5);
+		resting.gameObject.AddComponent<RectTransformMover>().initialRestTime = 1;
+		Host.Step();
+		resting.gameObject.SetActive(false);
+		Assert.Equal(new Vector2(5, 5), resting.anchoredPosition);
+
 		FillChart chart = new GameObject("Chart").AddComponent<FillChart>();
 		chart.fillImage = chart.gameObject.AddComponent<Image>();
 		chart.timeToFillFull = 2;
