@@ -21,7 +21,8 @@ public class OrthoSmoothFollow : MonoBehaviour
 
 	void Update()
 	{
-		float speed = ((target.position - _lastPos).magnitude / Time.deltaTime);
+		// A frame with no time passed (paused) counts as standing still.
+		float speed = Time.deltaTime > 0 ? ((target.position - _lastPos).magnitude / Time.deltaTime) : 0f;
 		// Lerp clamps to 0..1, so speeds outside min..max use the end values; e.g. min 0, max 10,
 		// speed 5, pct 0.5 gives 0.75 of offset.
 		Vector3 targetOffset = offset * Mathf.Lerp (pctOffsetAtMinSpeed, 1f, ((speed - minSpeed) / (maxSpeed - minSpeed)));
