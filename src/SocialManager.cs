@@ -31,6 +31,7 @@ public class SocialManager : MonoBehaviour {
 	void Start() {
 		if (_instance != null && _instance != this) {
 			Destroy(this);
+			return;
 		}
 		
 		if(GooglePlayGames.PlayGamesPlatform.Instance == null) {

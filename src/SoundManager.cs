@@ -12,6 +12,7 @@ public class SoundManager : MonoBehaviour {
 	void Start() {
 		if(_instance != null) {
 			Destroy(gameObject);
+			return;
 		}
 		_instance = this;
 
