@@ -76,7 +76,9 @@ public class OrthoSmoothFollowSettings : MonoBehaviour
         }
         else
         {
-            // A parented camera already moves with the target, so following stays off.
+            // A parented camera already moves with the target, so following stays off; a camera left
+            // parented by an earlier set is freed first, so it is not moved twice.
+            transform.parent = null;
             os.enabled = true;
         }
 	}
