@@ -7,9 +7,6 @@ using System.Collections.Generic;
 [System.Serializable]
 public class DirectionalLink {
 	
-	/// <summary>
-	/// Connections maps each side to its opposite and is used to find a neighbour's entry side.
-	/// </summary>
 	public DIRECTION dir1, dir2;
 	
 	public DirectionalLink(DIRECTION d1, DIRECTION d2) {
@@ -18,6 +15,9 @@ public class DirectionalLink {
 	}
 	
 	//links are bidirectional, so we need a utility library along with ability to get the opposite direction
+	/// <summary>
+	/// Connections maps each side to its opposite and is used to find a neighbour's entry side.
+	/// </summary>
 	public static Dictionary<DIRECTION, DIRECTION> Connections = new Dictionary<DIRECTION, DIRECTION> {
 		{ DIRECTION.NORTH, DIRECTION.SOUTH },
 		{ DIRECTION.SOUTH, DIRECTION.NORTH },
