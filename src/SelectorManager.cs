@@ -50,8 +50,8 @@ public class SelectorManager : MonoBehaviour {
 
 	public int GetNewTile() {
 		modifiedWeights.Clear();
-		foreach(TileSelection selector in tileOptions) {
-			modifiedWeights.Add(selector.weight);
+		foreach(TileSelection option in tileOptions) {
+			modifiedWeights.Add(option.weight);
 			foreach(RandomTileSelector tileSelector in selectors) {
 				if(tileSelector.TileIndex == modifiedWeights.Count - 1) {
 					modifiedWeights[modifiedWeights.Count - 1] /= 2;
