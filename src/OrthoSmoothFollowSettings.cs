@@ -42,7 +42,7 @@ public class OrthoSmoothFollowSettings : MonoBehaviour
 
         if(param.parented)
         {
-            transform.parent = os.target.transform;
+            transform.parent = os.target;
             // Once parented, interpolate in the target's local space.
             sourcePos = transform.localPosition;
         }

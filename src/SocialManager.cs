@@ -34,7 +34,7 @@ public class SocialManager : MonoBehaviour {
 			return;
 		}
 		
-		if(GooglePlayGames.PlayGamesPlatform.Instance == null) {
+		if(PlayGamesPlatform.Instance == null) {
 			PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().Build();
 
 			PlayGamesPlatform.InitializeInstance(config);

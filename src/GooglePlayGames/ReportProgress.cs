@@ -6,5 +6,5 @@ namespace GooglePlayGames
 	/// Reports a progress value for id and passes a bool result to callback.
 	/// </summary>
 	internal delegate void ReportProgress(string id, double progress,
-        System.Action<bool> callback);
+        Action<bool> callback);
 }
