@@ -78,7 +78,7 @@ public class InifinteWorldManager : MonoBehaviour {
 					inst.transform.localEulerAngles = Vector3.up * UnityEngine.Random.Range(0, 4) * 90;
 
 					int finX = x + (int)index.x * 10;
-					int finZ = z + (int )index.y * 10;
+					int finZ = z + (int)index.y * 10;
 					if(!_decorationReference.ContainsKey(finX)) {
 						_decorationReference.Add(finX, new Dictionary<int, GameObject>());
 					}
